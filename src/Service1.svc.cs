@@ -102,10 +102,9 @@ namespace GeraDocumentoDiarioOficial
                             var myEncoderParameter = new EncoderParameter(myEncoder, 100L);//regula qualidade da imagem em 100%
                             myEncoderParameters.Param[0] = myEncoderParameter;
 
-                            // Every "pdf" in the path becomes "Jpeg", including in folder names;
-                            // an upper-case ".PDF" is left unchanged, so Save would overwrite the
-                            // PDF.
-                            string nomedoarquivo = arquivoretorno.Replace("pdf", "Jpeg"); 
+                            // Only the extension becomes "Jpeg", so the JPEG lies beside the PDF
+                            // whatever the case of ".pdf" or the folder names.
+                            string nomedoarquivo = Path.ChangeExtension(arquivoretorno, "Jpeg");
                             image.Save(nomedoarquivo, jpgEncoder, myEncoderParameters);
 
                         }
