@@ -31,7 +31,8 @@ namespace GeraDocumentoDiarioOficial.Tests
 
             Assert.Equal(new[] { "Operação " + idOperacao + ": 2 página(s) gerada(s)", "2" }, retorno);
             Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(pasta, "Arquivos", "Saida.PDF")));
-            using (var jpeg = Image.FromStream(File.OpenRead(Path.Combine(pasta, "Arquivos", "Saida.Jpeg"))))
+            using (var arquivo = File.OpenRead(Path.Combine(pasta, "Arquivos", "Saida.Jpeg")))
+            using (var jpeg = Image.FromStream(arquivo))
             {
                 Assert.Equal(ImageFormat.Jpeg, jpeg.RawFormat);
                 Assert.Equal(new Size(75, 75), jpeg.Size);
