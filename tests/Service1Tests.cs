@@ -21,17 +21,20 @@ namespace GeraDocumentoDiarioOficial.Tests
             return pastaOperacao;
         }
 
-        [Fact]
-        public void GetDataGeraPdfEJpegDaPrimeiraPagina()
+        [Theory]
+        [InlineData("Saida.PDF", "Saida.Jpeg")]
+        [InlineData(@"pdfs\saida.pdf", @"pdfs\saida.Jpeg")]
+        public void GetDataGeraPdfEJpegDaPrimeiraPagina(string strArquivoRetorno, string arquivoJpeg)
         {
             string idOperacao = Guid.NewGuid().ToString("N");
             string pasta = CriaOperacao(idOperacao, "{\"titulo\":\"Diário Oficial\",\"paginas\":[\"Decreto nº 1\",\"Portaria nº 2\"]}");
+            Directory.CreateDirectory(Path.Combine(pasta, "Arquivos", "pdfs"));
 
-            var retorno = new Service1().GetData(idOperacao, "doc.json", "Saida.PDF");
+            var retorno = new Service1().GetData(idOperacao, "doc.json", strArquivoRetorno);
 
             Assert.Equal(new[] { "Operação " + idOperacao + ": 2 página(s) gerada(s)", "2" }, retorno);
-            Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(pasta, "Arquivos", "Saida.PDF")));
-            using (var arquivo = File.OpenRead(Path.Combine(pasta, "Arquivos", "Saida.Jpeg")))
+            Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(pasta, "Arquivos", strArquivoRetorno)));
+            using (var arquivo = File.OpenRead(Path.Combine(pasta, "Arquivos", arquivoJpeg)))
             using (var jpeg = Image.FromStream(arquivo))
             {
                 Assert.Equal(ImageFormat.Jpeg, jpeg.RawFormat);
